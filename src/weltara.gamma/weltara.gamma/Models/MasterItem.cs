@@ -1,0 +1,10 @@
+namespace WeltaRa.Gamma.Models
+{
+    public enum MasterItemEnum
+    {
+        Home,
+        Purchase,
+        Explore,
+        Rate
+    }
+}

@@ -1,0 +1,9 @@
+namespace WeltaRa.Gamma.Renderers.AdMob
+{
+    public interface IAdMobInterstitial
+    {
+        string AdUnitId { get; set; }
+        void Load();
+        void Show();
+    }
+}

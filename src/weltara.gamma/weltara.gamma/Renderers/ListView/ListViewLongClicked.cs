@@ -1,0 +1,4 @@
+namespace WeltaRa.Gamma.Renderers.ListView
+{
+    public delegate void ListViewLongClicked(object sender, object item);
+}

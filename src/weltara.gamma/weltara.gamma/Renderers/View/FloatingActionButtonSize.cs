@@ -1,0 +1,8 @@
+namespace WeltaRa.Gamma.Renderers.View
+{
+    public enum FloatingActionButtonSize
+    {
+        Normal,
+        Mini
+    }
+}
