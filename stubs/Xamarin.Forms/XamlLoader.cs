@@ -56,9 +56,9 @@ namespace Xamarin.Forms.Xaml
                 var content = element.Elements().First();
                 return new DataTemplate(() => Create(content, root, new Dictionary<string, object>(), scope));
             }
-            var type = TypeOf(element, element.Name);
             var arguments = (string)element.Attribute(X + "TypeArguments");
-            if (arguments != null) type = type.MakeGenericType(TypeOf(element, arguments));
+            var type = arguments == null ? TypeOf(element, element.Name)
+                : TypeOf(element, element.Name.Namespace + (element.Name.LocalName + "`1")).MakeGenericType(TypeOf(element, arguments));
             var target = Activator.CreateInstance(type);
             Fill(target, element, root, names, scope);
             return target;
