@@ -43,7 +43,7 @@ namespace Xamarin.Forms
             }
         }
 
-        static BlockingCollection<Action> _queue;
+        static BlockingCollection<Action> _queue, _inputs;
         static TextWriter _out = Console.Out;
         static readonly List<Prompt> Prompts = new List<Prompt>();
         static readonly List<Action<string>> Targets = new List<Action<string>>();
@@ -66,15 +66,24 @@ namespace Xamarin.Forms
             context.Post(_ => app.SendStart(), null);
             _dirty = true;
             var reader = input ?? Console.In;
+            // Input waits until what it set going has run and the screen is printed.
+            var inputs = _inputs = new BlockingCollection<Action>();
             new Thread(() =>
             {
-                string line;
-                while ((line = reader.ReadLine()) != null)
+                try
                 {
-                    var text = line.Trim();
-                    context.Post(_ => Handle(app, text), null);
+                    string line;
+                    while ((line = reader.ReadLine()) != null)
+                    {
+                        var text = line.Trim();
+                        inputs.Add(() => Handle(app, text));
+                    }
+                    inputs.Add(Quit);
                 }
-                context.Post(_ => Quit(), null);
+                catch (InvalidOperationException)
+                {
+                    // the app has closed
+                }
             }) { IsBackground = true }.Start();
 
             while (true)
@@ -85,7 +94,15 @@ namespace Xamarin.Forms
                     if (!_dirty) Render(app);
                     continue;
                 }
-                if (!queue.TryTake(out var action, -1)) break;
+                Action action;
+                try
+                {
+                    BlockingCollection<Action>.TakeFromAny(new[] { queue, inputs }, out action);
+                }
+                catch (ArgumentException)
+                {
+                    break;
+                }
                 try
                 {
                     action();
@@ -97,7 +114,11 @@ namespace Xamarin.Forms
             }
         }
 
-        public static void Quit() => _queue?.CompleteAdding();
+        public static void Quit()
+        {
+            _queue.CompleteAdding();
+            _inputs.CompleteAdding();
+        }
 
         // Prints a line at once: a toast, or what would open.
         public static void Show(string line) => _out.WriteLine(line);
@@ -244,7 +265,7 @@ namespace Xamarin.Forms
                 case Button button:
                     return button.Text;
                 case ProgressBar bar:
-                    return $"Progress: {bar.Progress:P0}";
+                    return $"Progress: {bar.Progress * 100:0}%";
                 case ActivityIndicator indicator:
                     return indicator.IsRunning ? "(busy)" : null;
                 case Layout _:

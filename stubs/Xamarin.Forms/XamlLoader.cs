@@ -58,7 +58,7 @@ namespace Xamarin.Forms.Xaml
             }
             var arguments = (string)element.Attribute(X + "TypeArguments");
             var type = arguments == null ? TypeOf(element, element.Name)
-                : TypeOf(element, element.Name.Namespace + (element.Name.LocalName + "`1")).MakeGenericType(TypeOf(element, arguments));
+                : TypeOf(element, element.Name, "`1").MakeGenericType(TypeOf(element, arguments));
             var target = Activator.CreateInstance(type);
             Fill(target, element, root, names, scope);
             return target;
@@ -129,12 +129,12 @@ namespace Xamarin.Forms.Xaml
             return TypeOf(element, ns + qualifiedName.Substring(colon + 1));
         }
 
-        static Type TypeOf(XElement element, XName name)
+        static Type TypeOf(XElement element, XName name, string suffix = "")
         {
             var ns = name.NamespaceName;
             if (ns == X.NamespaceName) return Type.GetType("System." + name.LocalName);
             var clr = ns.StartsWith("clr-namespace:") ? ns.Substring(14).Split(';')[0] : "Xamarin.Forms";
-            return AppDomain.CurrentDomain.GetAssemblies().Select(a => a.GetType(clr + "." + name.LocalName)).First(t => t != null);
+            return AppDomain.CurrentDomain.GetAssemblies().Select(a => a.GetType(clr + "." + name.LocalName + suffix)).First(t => t != null);
         }
 
         internal static object ConvertTo(object value, Type type)

@@ -16,7 +16,7 @@ namespace WeltaRa.Gamma.Data
 
         public async Task<string> ConvertFile(string fileName, string outputType)
         {
-            var uri = new Uri(string.Format("http://www.converter.example/Micro/ConvertFile?fileName={0}&outputType={1}", fileName, outputType));
+            var uri = new Uri(string.Format(Constants.ServiceUrl.ConvertFileUrl, fileName, outputType));
 
             var items = await GetApiResult<string>(uri).ConfigureAwait(false);
             return items;
@@ -24,7 +24,7 @@ namespace WeltaRa.Gamma.Data
 
         public async Task<string> InsertPurchase(string platform = "", string deviceId = "", string model = "", string version = "", string appName = "", string appVersion = "", string item = "", bool status = false)
         {
-            var uri = new Uri(string.Format("http://www.converter.example/Micro/InsertPurchase?platform={0}&deviceId={1}&model={2}&version={3}&appName={4}&appVersion={5}&item={6}&status={7}", platform, deviceId, model, version, appName, appVersion, item, status));
+            var uri = new Uri(string.Format(Constants.ServiceUrl.InsertPurchaseUrl, platform, deviceId, model, version, appName, appVersion, item, status));
 
             var items = await GetApiResult<string>(uri).ConfigureAwait(false);
             return items;

@@ -7,4 +7,11 @@ namespace WeltaRa.Gamma.Models
         Explore,
         Rate
     }
+
+    public class MasterItem
+    {
+        public string Title { get; set; }
+        public string Icon { get; set; }
+        public MasterItemEnum Id { get; set; }
+    }
 }

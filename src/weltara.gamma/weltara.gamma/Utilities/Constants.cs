@@ -10,10 +10,11 @@ namespace WeltaRa.Gamma
 
 		public class ServiceUrl
         {
-            public const string UploadFileUrl = "https://www.converter.example/Micro/UploadFile?platform={0}&deviceId={1}&model={2}&version={3}&appName={4}&appVersion={5}&isPurchased={6}";
-            public const string ConvertFileUrl = "https://www.converter.example/Micro/ConvertFile?fileName={0}&outputType={1}";
-            public const string DownloadFileUrl = "https://www.converter.example/Micro/DownloadFile?fileName={0}";
-            public const string InsertPurchaseUrl = "https://www.converter.example/Micro/InsertPurchase?platform={0}&deviceId={1}&model={2}&version={3}&appName={4}&appVersion={5}&item={6}&status={7}";
+            public static string Root = "https://www.converter.example";
+            public static string UploadFileUrl => Root + "/Micro/UploadFile?platform={0}&deviceId={1}&model={2}&version={3}&appName={4}&appVersion={5}&isPurchased={6}";
+            public static string ConvertFileUrl => Root + "/Micro/ConvertFile?fileName={0}&outputType={1}";
+            public static string DownloadFileUrl => Root + "/Micro/DownloadFile?fileName={0}";
+            public static string InsertPurchaseUrl => Root + "/Micro/InsertPurchase?platform={0}&deviceId={1}&model={2}&version={3}&appName={4}&appVersion={5}&item={6}&status={7}";
         }
         public class AppInfo
         {

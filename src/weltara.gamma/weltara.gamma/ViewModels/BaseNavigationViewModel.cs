@@ -15,6 +15,11 @@ namespace WeltaRa.Gamma.ViewModels
             _microService = new MicroService();
         }
 
+        public Task<string> InsertPurchase(string platform = "", string deviceId = "", string model = "", string version = "", string appName = "", string appVersion = "", string item = "", bool status = false)
+        {
+            return _microService.InsertPurchase(platform, deviceId, model, version, appName, appVersion, item, status);
+        }
+
         private INavigation _navigation => Xamarin.Forms.Application.Current?.MainPage?.Navigation;
 
         public void InsertPageBefore(Page page, Page before)

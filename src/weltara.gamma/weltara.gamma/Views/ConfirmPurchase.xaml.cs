@@ -3,6 +3,7 @@ using System.Threading.Tasks;
 using FormsToolkit;
 using Plugin.DeviceInfo;
 using Plugin.InAppBilling;
+using Plugin.InAppBilling.Abstractions;
 using Rg.Plugins.Popup.Services;
 using WeltaRa.Gamma.IAP;
 using WeltaRa.Gamma.ViewModels;

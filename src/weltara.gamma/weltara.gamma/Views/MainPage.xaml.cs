@@ -366,9 +366,9 @@ namespace WeltaRa.Gamma.Views {
                     (((element.Children[0] as Frame).Content as StackLayout).Children[1] as StackLayout).Children[1] as
                     Syncfusion.SfBusyIndicator.XForms.SfBusyIndicator;
                 var lblProgress =
-                    ((((element.Children[0] as Frame).Content as StackLayout).Children[0] as StackLayout).Children[1] as
+                    (((((element.Children[0] as Frame).Content as StackLayout).Children[0] as StackLayout).Children[1] as
                         StackLayout)
-                    .Children[1] as Label;
+                    .Children[1] as StackLayout).Children[1] as Label;
 
                 if (progressBar == null || lblProgress == null || indicator == null) return;
 
@@ -400,7 +400,7 @@ namespace WeltaRa.Gamma.Views {
 
                 var device = DependencyService.Get<IDevice>();
                 var url =
-                    $"https://www.converter.example/Micro/UploadFile?platform={CrossDeviceInfo.Current.Platform}&deviceId={CrossDeviceInfo.Current.Id}&model={CrossDeviceInfo.Current.Model}&version={CrossDeviceInfo.Current.Version}&appName={device.PackageName}&appVersion={device.VersionCode}&isPurchased={Helpers.Settings.IsUnlimited}";
+                    string.Format(Constants.ServiceUrl.UploadFileUrl, CrossDeviceInfo.Current.Platform, CrossDeviceInfo.Current.Id, CrossDeviceInfo.Current.Model, CrossDeviceInfo.Current.Version, device.PackageName, device.VersionCode, Helpers.Settings.IsUnlimited);
 
                 await webClientEx.UploadFile(new[] {fileItem.Input.FilePath}, url);
             }
@@ -421,9 +421,9 @@ namespace WeltaRa.Gamma.Views {
                     (((element.Children[0] as Frame).Content as StackLayout).Children[1] as StackLayout).Children[1] as
                     Syncfusion.SfBusyIndicator.XForms.SfBusyIndicator;
                 var lblProgress =
-                    ((((element.Children[0] as Frame).Content as StackLayout).Children[0] as StackLayout).Children[1] as
+                    (((((element.Children[0] as Frame).Content as StackLayout).Children[0] as StackLayout).Children[1] as
                         StackLayout)
-                    .Children[1] as Label;
+                    .Children[1] as StackLayout).Children[1] as Label;
 
                 if (progressBar == null || lblProgress == null || indicator == null) return;
 
@@ -459,9 +459,9 @@ namespace WeltaRa.Gamma.Views {
                     (((element.Children[0] as Frame).Content as StackLayout).Children[1] as StackLayout).Children[1] as
                     Syncfusion.SfBusyIndicator.XForms.SfBusyIndicator;
                 var lblProgress =
-                    ((((element.Children[0] as Frame).Content as StackLayout).Children[0] as StackLayout).Children[1] as
+                    (((((element.Children[0] as Frame).Content as StackLayout).Children[0] as StackLayout).Children[1] as
                         StackLayout)
-                    .Children[1] as Label;
+                    .Children[1] as StackLayout).Children[1] as Label;
 
                 if (progressBar == null || lblProgress == null || indicator == null) return;
 
@@ -513,7 +513,7 @@ namespace WeltaRa.Gamma.Views {
                     }
                 };
 
-                await webClientEx.DownloadFile($"https://www.converter.example/Micro/DownloadFile?fileName={Uri.EscapeDataString(convertedFileName)}");
+                await webClientEx.DownloadFile(string.Format(Constants.ServiceUrl.DownloadFileUrl, Uri.EscapeDataString(convertedFileName)));
             }
             catch (Exception) {
                 fileItem.FileStatus = FileStatus.DownloadFailed;

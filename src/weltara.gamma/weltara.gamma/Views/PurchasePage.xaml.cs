@@ -53,7 +53,7 @@ namespace WeltaRa.Gamma.Views
                     return;
                 }
                 var purchase = await Plugin.InAppBilling.CrossInAppBilling.Current.PurchaseAsync(item?.ProductId,
-                Plugin.InAppBilling.Abstractions.ItemType.Product, "payload", new IAP.IAPVerify());
+                Plugin.InAppBilling.Abstractions.ItemType.InAppPurchase, "payload", new IAP.IAPVerify());
 
                 if (purchase == null) // Purchase not successful
                 {

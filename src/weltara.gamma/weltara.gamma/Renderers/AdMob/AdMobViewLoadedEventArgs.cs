@@ -13,4 +13,8 @@ namespace WeltaRa.Gamma.Renderers.AdMob
         SmartBanner,
         WideSkyscraper
     }
+
+    public class AdMobViewLoadedEventArgs : System.EventArgs
+    {
+    }
 }

@@ -1,0 +1,7 @@
+namespace WeltaRa.Gamma.Interfaces
+{
+    public interface IToggleDrawer
+    {
+        void ToggleDrawer();
+    }
+}

@@ -1,0 +1,6 @@
+namespace WeltaRa.Gamma.Renderers.Button
+{
+    public class ButtonEx : Xamarin.Forms.Button
+    {
+    }
+}
