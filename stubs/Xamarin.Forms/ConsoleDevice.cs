@@ -75,7 +75,7 @@ namespace Xamarin.Forms
                     string line;
                     while ((line = reader.ReadLine()) != null)
                     {
-                        var text = line.Trim();
+                        var text = line;
                         inputs.Add(() => Handle(app, text));
                     }
                     inputs.Add(Quit);
@@ -141,8 +141,9 @@ namespace Xamarin.Forms
             prompt.Answer.TrySetResult(answer);
         }
 
-        static void Handle(Application app, string line)
+        static void Handle(Application app, string text)
         {
+            var line = text.Trim();
             _dirty = true;
             Prompt prompt;
             lock (Prompts) prompt = Prompts.LastOrDefault();
@@ -152,7 +153,7 @@ namespace Xamarin.Forms
             else if (line == "menu" && app.MainPage is MasterDetailPage master) master.IsPresented = true;
             else if (line != "")
             {
-                var parts = line.Split(new[] { ' ' }, 2);
+                var parts = text.TrimStart().Split(new[] { ' ' }, 2);
                 if (int.TryParse(parts[0], out var n) && n >= 1 && n <= Targets.Count) Targets[n - 1](parts.Length > 1 ? parts[1] : null);
                 else _out.WriteLine("Type a number to tap, 'N text' to type, back, menu, or an empty line to refresh.");
             }

@@ -48,7 +48,14 @@ namespace WeltaRa.Gamma.Tests
         public string DataHome { get; }
         public string Screen { get; private set; }
         public bool Closed => _device.Join(TimeSpan.FromSeconds(10));
-        public static string Purchases => File.ReadAllText(Path.Combine(Environment.GetEnvironmentVariable("DATA_DIR"), "purchases.txt"));
+
+        // Waits until the server stand-in has recorded the purchase.
+        public static void Recorded(string purchase)
+        {
+            var file = Path.Combine(Environment.GetEnvironmentVariable("DATA_DIR"), "purchases.txt");
+            for (var tries = 0; tries < 100 && !(File.Exists(file) && File.ReadAllText(file).Contains(purchase)); tries++) Thread.Sleep(100);
+            Assert.Contains(purchase, File.ReadAllText(file));
+        }
         public string Folder => Path.Combine(DataHome, "WeltaRa.Gamma", "Converted");
 
         // Types a line and waits until the screen shows the text; refresh keeps the screen coming meanwhile.
@@ -69,7 +76,7 @@ namespace WeltaRa.Gamma.Tests
             for (var tries = 0; tries < 150; tries++)
             {
                 var shown = _output.Text.Substring(_mark);
-                if (shown.Contains(expected)) return Screen = shown;
+                if (shown.Contains(expected) && shown.EndsWith("\n\n")) return Screen = shown;
                 Thread.Sleep(200);
                 if (refresh) _input.Add("");
             }
@@ -78,7 +85,7 @@ namespace WeltaRa.Gamma.Tests
 
         public string Convert(string path, bool fromFab = false)
         {
-            Tap(fromFab ? "(FloatingActionButtonView)" : "Add", "Pick a file");
+            Tap(fromFab ? "(ic_add_white_24dp)" : "Add", "Pick a file");
             return Type(path, "Rate this app", true);
         }
 
