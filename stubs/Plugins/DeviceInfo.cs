@@ -4,7 +4,7 @@ using Plugin.DeviceInfo.Abstractions;
 
 namespace Plugin.DeviceInfo.Abstractions
 {
-    public enum Platform { Android, iOS, Windows, macOS, Linux }
+    public enum Platform { Windows, macOS, Linux }
 }
 
 namespace Plugin.DeviceInfo

@@ -13,33 +13,24 @@ namespace Plugin.InAppBilling.Abstractions
 
     public class InAppBillingPurchase
     {
-        public string Id, ProductId, Payload;
+        public string ProductId;
     }
 
     public interface IInAppBillingVerifyPurchase
     {
         Task<bool> VerifyPurchase(string signedData, string signature, string productId = null, string transactionId = null);
     }
-
-    public interface IInAppBilling
-    {
-        Task<bool> ConnectAsync();
-        Task DisconnectAsync();
-        Task<IEnumerable<InAppBillingProduct>> GetProductInfoAsync(ItemType itemType, params string[] productIds);
-        Task<IEnumerable<InAppBillingPurchase>> GetPurchasesAsync(ItemType itemType, IInAppBillingVerifyPurchase verifyPurchase = null);
-        Task<InAppBillingPurchase> PurchaseAsync(string productId, ItemType itemType, string payload, IInAppBillingVerifyPurchase verifyPurchase = null);
-    }
 }
 
 namespace Plugin.InAppBilling
 {
-    public class CrossInAppBilling : IInAppBilling
+    public class CrossInAppBilling
     {
-        public static IInAppBilling Current { get; } = new CrossInAppBilling();
+        public static CrossInAppBilling Current { get; } = new CrossInAppBilling();
         public async Task<bool> ConnectAsync() => true;
         public Task DisconnectAsync() => Task.CompletedTask;
-        public async Task<IEnumerable<InAppBillingPurchase>> GetPurchasesAsync(ItemType itemType, IInAppBillingVerifyPurchase verifyPurchase) => new InAppBillingPurchase[0];
-        public async Task<InAppBillingPurchase> PurchaseAsync(string productId, ItemType itemType, string payload, IInAppBillingVerifyPurchase verifyPurchase) => null;
+        public async Task<IEnumerable<InAppBillingPurchase>> GetPurchasesAsync(ItemType itemType, IInAppBillingVerifyPurchase verifyPurchase = null) => new InAppBillingPurchase[0];
+        public async Task<InAppBillingPurchase> PurchaseAsync(string productId, ItemType itemType, string payload, IInAppBillingVerifyPurchase verifyPurchase = null) => null;
 
         public async Task<IEnumerable<InAppBillingProduct>> GetProductInfoAsync(ItemType itemType, params string[] productIds) => JsonConvert.DeserializeObject<List<InAppBillingProduct>>(
             File.ReadAllText(Path.Combine(Path.GetDirectoryName(GetType().Assembly.Location), "store.json"))).Where(p => productIds.Contains(p.ProductId));

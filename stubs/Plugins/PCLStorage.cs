@@ -4,11 +4,11 @@ using IOPath = System.IO.Path;
 
 namespace PCLStorage;
 
-public enum FileAccess { Read, ReadAndWrite }
+public enum FileAccess { ReadAndWrite }
 
-public enum CreationCollisionOption { GenerateUniqueName, ReplaceExisting, FailIfExists, OpenIfExists }
+public enum CreationCollisionOption { GenerateUniqueName, OpenIfExists }
 
-public enum NameCollisionOption { GenerateUniqueName, ReplaceExisting, FailIfExists }
+public enum NameCollisionOption { ReplaceExisting }
 
 public interface IFileSystem
 {
@@ -18,7 +18,6 @@ public interface IFileSystem
 
 public interface IFolder
 {
-    string Name { get; }
     string Path { get; }
     Task<IList<IFile>> GetFilesAsync();
     Task<IFile> CreateFileAsync(string desiredName, CreationCollisionOption option);
@@ -53,7 +52,7 @@ class Entry : IFolder, IFile
     public string Path { get; private set; }
     public async Task<IList<IFile>> GetFilesAsync() => Directory.GetFiles(Path).Select(f => new Entry(f)).ToList<IFile>();
     public async Task<IFolder> CreateFolderAsync(string desiredName, CreationCollisionOption option) => Folder(IOPath.Combine(Path, desiredName));
-    public async Task<Stream> OpenAsync(FileAccess fileAccess) => fileAccess == FileAccess.Read ? File.OpenRead(Path) : File.Open(Path, FileMode.Open);
+    public async Task<Stream> OpenAsync(FileAccess fileAccess) => File.Open(Path, FileMode.Open);
     public async Task DeleteAsync() => File.Delete(Path);
     internal static IFolder Folder(string path) => new Entry(Directory.CreateDirectory(path).FullName);
 
@@ -65,15 +64,15 @@ class Entry : IFolder, IFile
     {
         var path = IOPath.Combine(Path, desiredName);
         if (option == CreationCollisionOption.GenerateUniqueName) path = Free(path);
-        File.Open(path, new[] { FileMode.Create, FileMode.Create, FileMode.CreateNew, FileMode.OpenOrCreate }[(int)option]).Dispose();
+        File.Open(path, FileMode.OpenOrCreate).Dispose();
         return new Entry(path);
     }
 
     public async Task MoveAsync(string newPath, NameCollisionOption collisionOption)
     {
-        newPath = IOPath.GetFullPath(collisionOption == NameCollisionOption.GenerateUniqueName ? Free(newPath) : newPath);
+        newPath = IOPath.GetFullPath(newPath);
         if (newPath == Path) return;
-        if (collisionOption == NameCollisionOption.ReplaceExisting) File.Delete(newPath);
+        File.Delete(newPath);
         File.Move(Path, newPath);
         Path = newPath;
     }

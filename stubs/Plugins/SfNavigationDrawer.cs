@@ -3,9 +3,9 @@ using Xamarin.Forms;
 
 namespace Syncfusion.SfNavigationDrawer.XForms;
 
-public enum Position { Left, Right, Top, Bottom }
+public enum Position { Left, Bottom }
 
-public enum Transition { SlideOnTop, Push, Reveal }
+public enum Transition { SlideOnTop, Reveal }
 
 public class SfNavigationDrawer : Xamarin.Forms.ContentView
 {

@@ -4,25 +4,18 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Linq;
 using System.Reflection;
-using System.Runtime.CompilerServices;
 using Xamarin.Forms.Xaml;
 
 namespace Xamarin.Forms
 {
-    public enum BindingMode { Default, TwoWay, OneWay, OneWayToSource, OneTime }
-
     public sealed class BindableProperty
     {
-        public delegate void BindingPropertyChangedDelegate(BindableObject bindable, object oldValue, object newValue);
-
         internal string Name;
         internal object DefaultValue;
-        internal BindingPropertyChangedDelegate Changed;
 
-        public static BindableProperty Create(string propertyName, Type returnType, Type declaringType, object defaultValue = null,
-            BindingMode defaultBindingMode = BindingMode.OneWay, BindingPropertyChangedDelegate propertyChanged = null)
+        public static BindableProperty Create(string propertyName, Type returnType, Type declaringType, object defaultValue = null)
         {
-            return new BindableProperty { Name = propertyName, DefaultValue = defaultValue, Changed = propertyChanged };
+            return new BindableProperty { Name = propertyName, DefaultValue = defaultValue };
         }
     }
 
@@ -62,18 +55,8 @@ namespace Xamarin.Forms
         void ContextChanged()
         {
             foreach (var binding in _bindings) binding.Apply();
-            OnBindingContextChanged();
             foreach (var child in LogicalChildren.ToList())
                 if (child != null && !child._hasContext) child.ContextChanged();
-        }
-
-        protected virtual void OnBindingContextChanged()
-        {
-        }
-
-        protected void OnPropertyChanged([CallerMemberName] string propertyName = null)
-        {
-            PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(propertyName));
         }
 
         public object GetValue(BindableProperty property)
@@ -83,15 +66,13 @@ namespace Xamarin.Forms
 
         public void SetValue(BindableProperty property, object value)
         {
-            var old = GetValue(property);
             _values[property] = value;
-            property.Changed?.Invoke(this, old, value);
-            OnPropertyChanged(property.Name);
+            PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(property.Name));
         }
 
         public void SetBinding(BindableProperty property, string path)
         {
-            SetBinding(property.Name, new Binding(path));
+            SetBinding(property.Name, new Binding { Path = path });
         }
 
         internal void SetBinding(string property, Binding binding)
@@ -109,20 +90,13 @@ namespace Xamarin.Forms
         }
     }
 
-    public sealed class Binding
+    // A binding from the BindingContext's path to a property; it follows the source, one way.
+    sealed class Binding
     {
         readonly List<INotifyPropertyChanged> _sources = new List<INotifyPropertyChanged>();
         internal BindableObject Target;
         internal PropertyInfo Property;
-
-        public Binding(string path, BindingMode mode = BindingMode.Default)
-        {
-            Path = path;
-            Mode = mode;
-        }
-
-        public string Path { get; set; }
-        public BindingMode Mode { get; set; }
+        internal string Path = "";
 
         internal void Apply()
         {
@@ -203,7 +177,7 @@ namespace Xamarin.Forms
             Current = this;
         }
 
-        public static Application Current { get; set; }
+        public static Application Current { get; private set; }
 
         public Page MainPage { get; set; }
 
@@ -217,16 +191,13 @@ namespace Xamarin.Forms
         }
     }
 
-    public enum TargetIdiom { Unsupported, Phone, Tablet, Desktop }
-    public enum NamedSize { Default, Micro, Small, Medium, Large }
+    public enum NamedSize { Default, Micro, Small, Medium }
 
     public static class Device
     {
-        public static TargetIdiom Idiom => TargetIdiom.Phone;
-
         public static double GetNamedSize(NamedSize size, Type targetElementType)
         {
-            return new[] { 14d, 10, 14, 17, 22 }[(int)size];
+            return new[] { 14d, 10, 14, 17 }[(int)size];
         }
 
         public static void OpenUri(Uri uri)
@@ -238,7 +209,7 @@ namespace Xamarin.Forms
 
 namespace Xamarin.Forms.Xaml
 {
-    public enum XamlCompilationOptions { Skip = 1, Compile = 2 }
+    public enum XamlCompilationOptions { Compile = 2 }
 
     [AttributeUsage(AttributeTargets.All)]
     public class XamlCompilationAttribute : Attribute

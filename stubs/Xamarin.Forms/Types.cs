@@ -1,113 +1,98 @@
 // Stand-in for Xamarin.Forms: values, enums, styles, resources and templates.
 using System;
 using System.Collections.Generic;
-using System.Globalization;
 
 namespace Xamarin.Forms
 {
     public enum StackOrientation { Vertical, Horizontal }
-    public enum ScrollOrientation { Vertical, Horizontal, Both }
+    public enum ScrollOrientation { Vertical }
     public enum TextAlignment { Start, Center, End }
-    public enum LineBreakMode { NoWrap, WordWrap, CharacterWrap, HeadTruncation, TailTruncation, MiddleTruncation }
-    [Flags] public enum FontAttributes { None, Bold, Italic }
+    public enum LineBreakMode { WordWrap, TailTruncation }
+    [Flags] public enum FontAttributes { None, Bold }
     public enum ToolbarItemOrder { Default, Primary, Secondary }
     public enum SeparatorVisibility { Default, None }
-    [Flags] public enum AbsoluteLayoutFlags { None, XProportional, YProportional, PositionProportional, WidthProportional, HeightProportional = 8, SizeProportional = 12, All = 15 }
+    [Flags] public enum AbsoluteLayoutFlags { None, PositionProportional = 3, All = 15 }
 
+    // Values that only a renderer would read: each keeps what it was made from, and nothing reads it here.
     public struct Color
     {
-        public Color(double r, double g, double b, double a = 1)
+        readonly string _hex;
+
+        Color(string hex)
         {
-            R = r;
-            G = g;
-            B = b;
-            A = a;
+            _hex = hex;
         }
 
-        public double R { get; }
-        public double G { get; }
-        public double B { get; }
-        public double A { get; }
-
-        public static readonly Color Default = new Color(-1, -1, -1, -1);
+        public static readonly Color Default = new Color(null);
         public static readonly Color Accent = FromHex("#FF4081");
-        public static readonly Color Black = new Color(0, 0, 0);
-        public static readonly Color White = new Color(1, 1, 1);
+        public static readonly Color Black = FromHex("#000000");
+        public static readonly Color White = FromHex("#FFFFFF");
         public static readonly Color Gray = FromHex("#808080");
-        public static readonly Color Red = new Color(1, 0, 0);
-        public static readonly Color Transparent = new Color(1, 1, 1, 0);
+        public static readonly Color Red = FromHex("#FF0000");
+        public static readonly Color Transparent = FromHex("#00FFFFFF");
 
-        public static Color FromHex(string hex)
-        {
-            var v = uint.Parse(hex.TrimStart('#'), NumberStyles.HexNumber);
-            if (hex.Length <= 7) v |= 0xFF000000;
-            return new Color((v >> 16 & 255) / 255d, (v >> 8 & 255) / 255d, (v & 255) / 255d, (v >> 24) / 255d);
-        }
+        public static Color FromHex(string hex) => new Color(hex);
+
+        public override string ToString() => _hex;
     }
 
     public struct Thickness
     {
-        public Thickness(double uniformSize) : this(uniformSize, uniformSize)
+        readonly double[] _sizes;
+
+        public Thickness(double uniformSize) : this(new[] { uniformSize })
         {
         }
 
-        public Thickness(double horizontalSize, double verticalSize) : this(horizontalSize, verticalSize, horizontalSize, verticalSize)
+        public Thickness(double horizontalSize, double verticalSize) : this(new[] { horizontalSize, verticalSize })
         {
         }
 
-        public Thickness(double left, double top, double right, double bottom)
+        public Thickness(double left, double top, double right, double bottom) : this(new[] { left, top, right, bottom })
         {
-            Left = left;
-            Top = top;
-            Right = right;
-            Bottom = bottom;
         }
 
-        public double Left { get; }
-        public double Top { get; }
-        public double Right { get; }
-        public double Bottom { get; }
+        Thickness(double[] sizes)
+        {
+            _sizes = sizes;
+        }
 
         public static implicit operator Thickness(double uniformSize) => new Thickness(uniformSize);
+
+        public override string ToString() => string.Join(",", _sizes);
     }
 
     public struct Rectangle
     {
+        readonly string _bounds;
+
         public Rectangle(double x, double y, double width, double height)
         {
-            X = x;
-            Y = y;
-            Width = width;
-            Height = height;
+            _bounds = string.Join(",", x, y, width, height);
         }
 
-        public double X { get; }
-        public double Y { get; }
-        public double Width { get; }
-        public double Height { get; }
+        public override string ToString() => _bounds;
     }
-
-    public enum LayoutAlignment { Start, Center, End, Fill }
 
     public struct LayoutOptions
     {
-        public LayoutOptions(LayoutAlignment alignment, bool expands)
+        readonly string _name;
+
+        LayoutOptions(string name)
         {
-            Alignment = alignment;
-            Expands = expands;
+            _name = name;
         }
 
-        public LayoutAlignment Alignment { get; }
-        public bool Expands { get; }
+        public static readonly LayoutOptions Start = new LayoutOptions(nameof(Start));
+        public static readonly LayoutOptions Center = new LayoutOptions(nameof(Center));
+        public static readonly LayoutOptions End = new LayoutOptions(nameof(End));
+        public static readonly LayoutOptions Fill = new LayoutOptions(nameof(Fill));
+        public static readonly LayoutOptions StartAndExpand = new LayoutOptions(nameof(StartAndExpand));
+        public static readonly LayoutOptions CenterAndExpand = new LayoutOptions(nameof(CenterAndExpand));
+        public static readonly LayoutOptions EndAndExpand = new LayoutOptions(nameof(EndAndExpand));
+        public static readonly LayoutOptions FillAndExpand = new LayoutOptions(nameof(FillAndExpand));
 
-        public static readonly LayoutOptions Start = new LayoutOptions(LayoutAlignment.Start, false);
-        public static readonly LayoutOptions Center = new LayoutOptions(LayoutAlignment.Center, false);
-        public static readonly LayoutOptions End = new LayoutOptions(LayoutAlignment.End, false);
-        public static readonly LayoutOptions Fill = new LayoutOptions(LayoutAlignment.Fill, false);
-        public static readonly LayoutOptions StartAndExpand = new LayoutOptions(LayoutAlignment.Start, true);
-        public static readonly LayoutOptions CenterAndExpand = new LayoutOptions(LayoutAlignment.Center, true);
-        public static readonly LayoutOptions EndAndExpand = new LayoutOptions(LayoutAlignment.End, true);
-        public static readonly LayoutOptions FillAndExpand = new LayoutOptions(LayoutAlignment.Fill, true);
+        public override string ToString() => _name;
     }
 
     public class Easing
@@ -120,9 +105,7 @@ namespace Xamarin.Forms
     {
         string _file;
 
-        public static ImageSource FromFile(string file) => new ImageSource { _file = file };
-
-        public static implicit operator ImageSource(string file) => FromFile(file);
+        public static implicit operator ImageSource(string file) => new ImageSource { _file = file };
 
         public override string ToString() => _file;
     }
@@ -148,7 +131,8 @@ namespace Xamarin.Forms
         public T Phone { get; set; }
         public T Tablet { get; set; }
 
-        public static implicit operator T(OnIdiom<T> onIdiom) => Device.Idiom == TargetIdiom.Tablet ? onIdiom.Tablet : onIdiom.Phone;
+        // The device is a phone.
+        public static implicit operator T(OnIdiom<T> onIdiom) => onIdiom.Phone;
     }
 
     public class DataTemplate
@@ -158,10 +142,6 @@ namespace Xamarin.Forms
         public DataTemplate(Func<object> loadTemplate)
         {
             _create = loadTemplate;
-        }
-
-        public DataTemplate(Type type) : this(() => Activator.CreateInstance(type))
-        {
         }
 
         protected DataTemplate()

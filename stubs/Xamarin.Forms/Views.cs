@@ -218,11 +218,9 @@ namespace Xamarin.Forms
     {
         public ItemTappedEventArgs(object group, object item)
         {
-            Group = group;
             Item = item;
         }
 
-        public object Group { get; }
         public object Item { get; }
     }
 

@@ -104,13 +104,8 @@ namespace Xamarin.Forms.Xaml
             switch (parts[0])
             {
                 case "Binding":
-                    var binding = new Binding("");
-                    foreach (var part in argument.Split(',').Select(p => p.Trim().Split('=')))
-                    {
-                        if (part.Length == 1 || part[0] == "Path") binding.Path = part.Last();
-                        else binding.Mode = (BindingMode)Enum.Parse(typeof(BindingMode), part[1]);
-                    }
-                    return binding;
+                    var path = argument.Split(',').Select(p => p.Trim().Split('=')).FirstOrDefault(p => p.Length == 1 || p[0] == "Path");
+                    return new Binding { Path = path?.Last() ?? "" };
                 case "StaticResource":
                     return scope.OfType<VisualElement>().Reverse().Select(e => e.Resources)
                         .First(r => r.ContainsKey(argument))[argument];
