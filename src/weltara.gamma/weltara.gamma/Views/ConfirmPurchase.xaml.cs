@@ -91,7 +91,7 @@ namespace WeltaRa.Gamma.Views
 
         private async Task StartConvertFile()
         {
-            MessagingService.Current.SendMessage("ConversionSelected");
+            MessagingService.Current.SendMessage(Constants.MessageKeys.ConversionSelected);
             await PopupNavigation.PopAsync();
         }
     }

@@ -37,8 +37,8 @@ namespace WeltaRa.Gamma.Views {
 
             fab.Clicked += AddButtonClicked;
 
-            MessagingService.Current.Unsubscribe("ConversionSelected");
-            MessagingService.Current.Subscribe("ConversionSelected", async (service) => {
+            MessagingService.Current.Unsubscribe(Constants.MessageKeys.ConversionSelected);
+            MessagingService.Current.Subscribe(Constants.MessageKeys.ConversionSelected, async (service) => {
                 await PerformAddButton();
             });
         }
