@@ -94,7 +94,7 @@ namespace WeltaRa.Gamma.Views {
             AddButtonClicked(null, null);
         }
 
-        private async void ClearAlltem_OnClicked(object sender, EventArgs e) {
+        private async void ClearAllItem_OnClicked(object sender, EventArgs e) {
             try {
                 var answer = await DisplayAlert("Clear all", "Are you sure you want to delete all converted files?", "Yes", "No");
                 if (!answer) return;

@@ -112,13 +112,13 @@ namespace WeltaRa.Gamma.Views
             await ViewModel.LoadProducts ();
             if (ViewModel.PurchasedProducts.Count > 0)
             {
-                lblPurchasedEmtpy.IsVisible = false;
+                lblPurchasedEmpty.IsVisible = false;
                 lvPurchasedItems.IsVisible = true;
                 lvPurchasedItems.HeightRequest = ViewModel.PurchasedProducts.Count * 61;
             }
             else
             {
-                lblPurchasedEmtpy.IsVisible = true;
+                lblPurchasedEmpty.IsVisible = true;
                 lvPurchasedItems.IsVisible = false;
             }
             if (ViewModel.AvailableProducts.Count > 0)
