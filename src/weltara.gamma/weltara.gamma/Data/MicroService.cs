@@ -18,16 +18,14 @@ namespace WeltaRa.Gamma.Data
         {
             var uri = new Uri(string.Format(Constants.ServiceUrl.ConvertFileUrl, fileName, outputType));
 
-            var items = await GetApiResult<string>(uri).ConfigureAwait(false);
-            return items;
+            return await GetApiResult<string>(uri).ConfigureAwait(false);
         }
 
         public async Task<string> InsertPurchase(string platform = "", string deviceId = "", string model = "", string version = "", string appName = "", string appVersion = "", string item = "", bool status = false)
         {
             var uri = new Uri(string.Format(Constants.ServiceUrl.InsertPurchaseUrl, platform, deviceId, model, version, appName, appVersion, item, status));
 
-            var items = await GetApiResult<string>(uri).ConfigureAwait(false);
-            return items;
+            return await GetApiResult<string>(uri).ConfigureAwait(false);
         }
 
         private async Task<T> GetApiResult<T>(Uri uri)
