@@ -12,9 +12,9 @@ namespace WeltaRa.Gamma.Views
         public ViewModels.CartViewModel ViewModel { get; } = new ViewModels.CartViewModel ();
 
         public PurchasePage()
-        { 
-                       InitializeComponent();
-             BindingContext = ViewModel;
+        {
+            InitializeComponent();
+            BindingContext = ViewModel;
         }
 
         protected override async void OnAppearing()
@@ -27,8 +27,7 @@ namespace WeltaRa.Gamma.Views
 
             ViewModel.IsInitialized = true;
             await BindData();
-
-       }
+        }
         #region List view Event
 
         private void PurchasedItems_OnItemTapped(object sender, ItemTappedEventArgs e)
